@@ -173,10 +173,10 @@ namespace AGATe.Tests
         [Fact]
         public void KIndependentGroupsJob()
         {
-            GIndependentSamplesForm dialog = Dialog<GIndependentSamplesForm>(4, 5);
+            GIndependentSamplesForm dialog = Dialog<GIndependentSamplesForm>(0, 4, 5);
             Click(dialog, "btnOK");
             Assert.Contains(">> Computing Vb statistic (k independent groups)...\r\n", log.Text);
-            Assert.Contains("AR(Zoom-A) = .333\r\nAR(Zoom-B) = .600\r\nVb(1,N=8) = .660, p = .416\r\n\r\n", log.Text);
+            Assert.Contains("AR(Zoom) = .267\r\nAR(Zoom-A) = .333\r\nAR(Zoom-B) = .600\r\nVb(2,N=14) = 2.845, p = .241\r\n\r\n", log.Text);
             Assert.True(dialog.IsDisposed);
         }
     }

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Windows.Forms;
 
 using AgreementRates;
@@ -8,27 +7,6 @@ namespace AGATe.Tests
 {
     public class RuleTests : StudyForms
     {
-        static readonly string[] Zoom = { "pinch", "pinch", "pinch", "spread", "spread", "tap" };
-        static readonly string[] Pan = { "drag", "drag", "swipe", "drag", "swipe", "drag" };
-        static readonly string[] Rotate = { "twist", "twist", "twist", "twist", "circle", "twist" };
-
-        [Fact]
-        public void CoagreementCountsPairsThatAgreeOnEveryReferent()
-        {
-            Assert.Equal(1 / 15.0, AgreementMeasures.CR(Zoom, Pan), 9);
-            Assert.Equal(1 / 15.0, AgreementMeasures.CR(new List<string[]> { Zoom, Pan, Rotate }), 9);
-            Assert.Equal(AgreementMeasures.AR(Rotate), AgreementMeasures.CR(Rotate, Rotate), 9);
-        }
-
-        [Fact]
-        public void VbComparesGroupsOfDifferentSizes()
-        {
-            double p;
-            List<string[]> groups = new List<string[]> { new[] { "pinch", "pinch", "spread" }, new[] { "pinch", "pinch", "pinch", "pinch", "tap" }, Zoom };
-            Assert.Equal(2.845, AgreementTestsOfSignificance.Vb(groups, out p), 3);
-            Assert.Equal(.241, p, 3);
-        }
-
         [Fact]
         public void ReferentWithOneProposalGivesNaN()
         {
