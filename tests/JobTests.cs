@@ -75,6 +75,20 @@ namespace AGATe.Tests
         {
             Get<Button>(dialog, button).PerformClick();
         }
+
+        /// <summary>
+        /// Opens the 2 related referents dialog and adds the pairs Zoom vs. Pan and Pan vs. Select with
+        /// its arrow button.
+        /// </summary>
+        internal _2RelatedSamplesForm ZoomPanAndPanSelectPairs()
+        {
+            _2RelatedSamplesForm dialog = Dialog<_2RelatedSamplesForm>(0, 1);
+            Click(dialog, "btnAddPair");
+            Get<CheckedListBox>(dialog, "lbReferents").SetItemChecked(1, true);
+            Get<CheckedListBox>(dialog, "lbReferents").SetItemChecked(3, true);
+            Click(dialog, "btnAddPair");
+            return dialog;
+        }
     }
 
     public class JobTests : StudyForms
@@ -150,11 +164,7 @@ namespace AGATe.Tests
         [Fact]
         public void TwoRelatedReferentsJob()
         {
-            _2RelatedSamplesForm dialog = Dialog<_2RelatedSamplesForm>(0, 1);
-            Click(dialog, "btnAddPair");
-            Get<CheckedListBox>(dialog, "lbReferents").SetItemChecked(1, true);
-            Get<CheckedListBox>(dialog, "lbReferents").SetItemChecked(3, true);
-            Click(dialog, "btnAddPair");
+            _2RelatedSamplesForm dialog = ZoomPanAndPanSelectPairs();
             Click(dialog, "btnOK");
             Assert.Contains("AR(Zoom) = .267\r\nAR(Pan) = .467\r\nVrd(1,N=12) = 1.000, p = .317\r\n", log.Text);
             Assert.Contains("AR(Pan) = .467\r\nAR(Select) = 1.000\r\nVrd(1,N=12) = 8.000, p = .005\r\n", log.Text);

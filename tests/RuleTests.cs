@@ -44,11 +44,7 @@ namespace AGATe.Tests
         [Fact]
         public void RemovingAPairKeepsThePairListAligned()
         {
-            _2RelatedSamplesForm dialog = Dialog<_2RelatedSamplesForm>(0, 1);
-            Click(dialog, "btnAddPair");
-            Get<CheckedListBox>(dialog, "lbReferents").SetItemChecked(1, true);
-            Get<CheckedListBox>(dialog, "lbReferents").SetItemChecked(3, true);
-            Click(dialog, "btnAddPair");
+            _2RelatedSamplesForm dialog = ZoomPanAndPanSelectPairs();
             Get<ListBox>(dialog, "lbPairs").SelectedIndex = 0;
             Click(dialog, "btnRemovePair");
             Click(dialog, "btnOK");
