@@ -40,9 +40,11 @@ namespace AGATe
             InitializeComponent();
             tbLog.ScrollBars = ScrollBars.Both;
             // Both menus stay disabled until a file is loaded, because before that the referent
-            // lists are null.
+            // lists are null. A disabled menu still lets its items' shortcut keys through, so the
+            // item lists are disabled as well.
             closeToolStripMenuItem.Enabled = false;
             statisticsToolStripMenuItem.Enabled = false;
+            statisticsToolStripMenuItem.DropDown.Enabled = statisticalTestForAgreementRatesToolStripMenuItem.DropDown.Enabled = false;
         }
 
         private void openToolStripMenuItem_Click(object sender, EventArgs e)
@@ -100,6 +102,7 @@ namespace AGATe
             // statistics handlers always find both lists filled.
             closeToolStripMenuItem.Enabled = true;
             statisticsToolStripMenuItem.Enabled = true;
+            statisticsToolStripMenuItem.DropDown.Enabled = statisticalTestForAgreementRatesToolStripMenuItem.DropDown.Enabled = true;
         }
 
         private void closeToolStripMenuItem_Click(object sender, EventArgs e)
@@ -113,6 +116,7 @@ namespace AGATe
             referentNames = new List<string>();
 
             statisticsToolStripMenuItem.Enabled = false;
+            statisticsToolStripMenuItem.DropDown.Enabled = statisticalTestForAgreementRatesToolStripMenuItem.DropDown.Enabled = false;
             closeToolStripMenuItem.Enabled = false;
         }
 

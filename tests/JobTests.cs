@@ -71,6 +71,15 @@ namespace AGATe.Tests
             return dialog;
         }
 
+        /// <summary>
+        /// Presses a shortcut key on the main window, the way a key press reaches its menu items.
+        /// </summary>
+        internal bool PressShortcut(Keys keys)
+        {
+            Message key = Message.Create(main.Handle, 0x100, (IntPtr)(int)(keys & Keys.KeyCode), IntPtr.Zero);
+            return (bool)typeof(Form).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { key, keys });
+        }
+
         internal static void Click(Form dialog, string button)
         {
             Get<Button>(dialog, button).PerformClick();
@@ -98,6 +107,7 @@ namespace AGATe.Tests
         {
             ToolStripMenuItem statistics = Get<ToolStripMenuItem>(main, "statisticsToolStripMenuItem");
             Assert.False(statistics.Enabled);
+            Assert.False(PressShortcut(Keys.Control | Keys.Alt | Keys.A));
 
             Load();
             Assert.True(statistics.Enabled);
@@ -107,6 +117,8 @@ namespace AGATe.Tests
             ClickMenu("closeToolStripMenuItem");
             Assert.False(statistics.Enabled);
             Assert.Empty(Get<ListView>(main, "listView").Items);
+            Assert.False(PressShortcut(Keys.Control | Keys.Alt | Keys.D2));
+            Assert.Equal("", log.Text);
 
             log.Text = "old";
             Click(main, "btnClearLog");
