@@ -58,7 +58,7 @@ namespace AGATe
             foreach (int index in lbReferents.CheckedIndices)
             {
                 proposalsPerReferentSelected.Add(proposalsPerReferent[index]);
-                N += proposalsPerReferent[index].Length;
+                N = proposalsPerReferent[index].Length;
             }
 
             tbLog.Text += "-------------------------------------------------\r\n";
@@ -70,7 +70,7 @@ namespace AGATe
 
             double p;
             double Vrd = AgreementTestsOfSignificance.Vrd(proposalsPerReferentSelected, out p);
-            // N is the total proposal count of the checked referents.
+            // N is the participant count, which all the related referents share.
             tbLog.Text += string.Format("Vrd({0},N={1}) = {2:.000}, p = {3:.000}\r\n\r\n", proposalsPerReferentSelected.Count - 1, N, Vrd, p);
 
             tbLog.SelectionStart = tbLog.Text.Length;

@@ -103,8 +103,8 @@ namespace AGATe
                 tbLog.Text += string.Format("AR({0}) = {1:.000}\r\n", lbReferents.Items[pair.Index1], AgreementMeasures.AR(proposalsPerReferent[pair.Index1]));
                 tbLog.Text += string.Format("AR({0}) = {1:.000}\r\n", lbReferents.Items[pair.Index2], AgreementMeasures.AR(proposalsPerReferent[pair.Index2]));
                 Vrd = AgreementTestsOfSignificance.Vrd(proposalsPerReferent[pair.Index1], proposalsPerReferent[pair.Index2], out p);
-                // N is the total proposal count of both referents.
-                tbLog.Text += string.Format("Vrd(1,N={0}) = {1:.000}, p = {2:.000}\r\n\r\n", proposalsPerReferent[pair.Index1].Length + proposalsPerReferent[pair.Index2].Length, Vrd, p);
+                // N is the participant count, which both related referents share.
+                tbLog.Text += string.Format("Vrd(1,N={0}) = {1:.000}, p = {2:.000}\r\n\r\n", proposalsPerReferent[pair.Index1].Length, Vrd, p);
             }
             tbLog.Text += "Please apply Bonferroni corrections when interpreting these results.\r\n\r\n";
 

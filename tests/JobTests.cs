@@ -178,8 +178,8 @@ namespace AGATe.Tests
         {
             _2RelatedSamplesForm dialog = ZoomPanAndPanSelectPairs();
             Click(dialog, "btnOK");
-            Assert.Contains("AR(Zoom) = .267\r\nAR(Pan) = .467\r\nVrd(1,N=12) = 1.000, p = .317\r\n", log.Text);
-            Assert.Contains("AR(Pan) = .467\r\nAR(Select) = 1.000\r\nVrd(1,N=12) = 8.000, p = .005\r\n", log.Text);
+            Assert.Contains("AR(Zoom) = .267\r\nAR(Pan) = .467\r\nVrd(1,N=6) = 1.000, p = .317\r\n", log.Text);
+            Assert.Contains("AR(Pan) = .467\r\nAR(Select) = 1.000\r\nVrd(1,N=6) = 8.000, p = .005\r\n", log.Text);
         }
 
         [Fact]
@@ -188,7 +188,7 @@ namespace AGATe.Tests
             KRelatedSamplesForm dialog = Dialog<KRelatedSamplesForm>(0, 1, 2);
             Click(dialog, "btnOK");
             Assert.Contains(">> Computing Vrd statistic (k related samples)...\r\n", log.Text);
-            Assert.Contains("AR(Zoom) = .267\r\nAR(Pan) = .467\r\nAR(Rotate) = .667\r\nVrd(2,N=18) = 4.909, p = .086\r\n\r\n", log.Text);
+            Assert.Contains("AR(Zoom) = .267\r\nAR(Pan) = .467\r\nAR(Rotate) = .667\r\nVrd(2,N=6) = 4.909, p = .086\r\n\r\n", log.Text);
             Assert.True(dialog.IsDisposed);
         }
 

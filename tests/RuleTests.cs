@@ -49,7 +49,7 @@ namespace AGATe.Tests
             Click(dialog, "btnRemovePair");
             Click(dialog, "btnOK");
             Assert.DoesNotContain("AR(Zoom)", log.Text);
-            Assert.Contains("AR(Pan) = .467\r\nAR(Select) = 1.000\r\nVrd(1,N=12) = 8.000, p = .005\r\n", log.Text);
+            Assert.Contains("AR(Pan) = .467\r\nAR(Select) = 1.000\r\nVrd(1,N=6) = 8.000, p = .005\r\n", log.Text);
         }
     }
 }
