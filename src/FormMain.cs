@@ -69,7 +69,8 @@ namespace AGATe
                 // stored as data.
                 string line = sr.ReadLine();
 
-                string[] tokens = line.Split(',');
+                // An empty file has no header line, and so loads with no columns and no referents.
+                string[] tokens = line == null ? new string[0] : line.Split(',');
                 for (int i = 0; i < tokens.Length; i++)
                     listView.Columns.Add(tokens[i]);
 
