@@ -183,25 +183,31 @@ namespace AGATe
         private void coagreementRateToolStripMenuItem_Click(object sender, EventArgs e)
         {
             // The dialogs get the shared lists and the log box, so their results are appended to
-            // the same log.
-            new CoagreementForm(referentNames, proposalsPerReferent, tbLog).ShowDialog();
+            // the same log. A dialog shown with ShowDialog is not disposed when it closes, so each
+            // is disposed here.
+            using (Form form = new CoagreementForm(referentNames, proposalsPerReferent, tbLog))
+                form.ShowDialog();
         }
 
         private void sampleagainstZeroToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            new ZeroForm(referentNames, proposalsPerReferent, tbLog).ShowDialog();
+            using (Form form = new ZeroForm(referentNames, proposalsPerReferent, tbLog))
+                form.ShowDialog();
         }
         private void pairedTestsToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            new _2RelatedSamplesForm(referentNames, proposalsPerReferent, tbLog).ShowDialog();
+            using (Form form = new _2RelatedSamplesForm(referentNames, proposalsPerReferent, tbLog))
+                form.ShowDialog();
         }
         private void allReferentsToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            new KRelatedSamplesForm(referentNames, proposalsPerReferent, tbLog).ShowDialog();
+            using (Form form = new KRelatedSamplesForm(referentNames, proposalsPerReferent, tbLog))
+                form.ShowDialog();
         }
         private void gIndependentGroupsToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            new GIndependentSamplesForm(referentNames, proposalsPerReferent, tbLog).ShowDialog();
+            using (Form form = new GIndependentSamplesForm(referentNames, proposalsPerReferent, tbLog))
+                form.ShowDialog();
         }
 
         protected override void Dispose(bool disposing)
