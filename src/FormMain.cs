@@ -40,11 +40,11 @@ namespace AGATe
             InitializeComponent();
             tbLog.ScrollBars = ScrollBars.Both;
             // Both menus stay disabled until a file is loaded, because before that the referent
-            // lists are null. A disabled menu still lets its items' shortcut keys through, so the
-            // item lists are disabled as well.
+            // lists are null. A disabled menu still lets its items' shortcut keys through, so its
+            // item lists follow its Enabled state.
+            statisticsToolStripMenuItem.EnabledChanged += (s, e) => statisticsToolStripMenuItem.DropDown.Enabled = statisticalTestForAgreementRatesToolStripMenuItem.DropDown.Enabled = statisticsToolStripMenuItem.Enabled;
             closeToolStripMenuItem.Enabled = false;
             statisticsToolStripMenuItem.Enabled = false;
-            statisticsToolStripMenuItem.DropDown.Enabled = statisticalTestForAgreementRatesToolStripMenuItem.DropDown.Enabled = false;
         }
 
         private void openToolStripMenuItem_Click(object sender, EventArgs e)
@@ -103,7 +103,6 @@ namespace AGATe
             // statistics handlers always find both lists filled.
             closeToolStripMenuItem.Enabled = true;
             statisticsToolStripMenuItem.Enabled = true;
-            statisticsToolStripMenuItem.DropDown.Enabled = statisticalTestForAgreementRatesToolStripMenuItem.DropDown.Enabled = true;
         }
 
         private void closeToolStripMenuItem_Click(object sender, EventArgs e)
@@ -117,7 +116,6 @@ namespace AGATe
             referentNames = new List<string>();
 
             statisticsToolStripMenuItem.Enabled = false;
-            statisticsToolStripMenuItem.DropDown.Enabled = statisticalTestForAgreementRatesToolStripMenuItem.DropDown.Enabled = false;
             closeToolStripMenuItem.Enabled = false;
         }
 
