@@ -53,13 +53,9 @@ namespace AGATe
             }
 
             List<string[]> proposalsPerReferentSelected = new List<string[]>();
-            int N = 0;
             // Both the AR lines and the test take the checked referents in ascending item order.
             foreach (int index in lbReferents.CheckedIndices)
-            {
                 proposalsPerReferentSelected.Add(proposalsPerReferent[index]);
-                N = proposalsPerReferent[index].Length;
-            }
 
             tbLog.Text += "-------------------------------------------------\r\n";
             tbLog.Text += ">> Computing Vrd statistic (k related samples)...\r\n";
@@ -71,7 +67,7 @@ namespace AGATe
             double p;
             double Vrd = AgreementTestsOfSignificance.Vrd(proposalsPerReferentSelected, out p);
             // N is the participant count, which all the related referents share.
-            tbLog.Text += string.Format("Vrd({0},N={1}) = {2:.000}, p = {3:.000}\r\n\r\n", proposalsPerReferentSelected.Count - 1, N, Vrd, p);
+            tbLog.Text += string.Format("Vrd({0},N={1}) = {2:.000}, p = {3:.000}\r\n\r\n", proposalsPerReferentSelected.Count - 1, proposalsPerReferentSelected[0].Length, Vrd, p);
 
             tbLog.SelectionStart = tbLog.Text.Length;
             tbLog.ScrollToCaret();
