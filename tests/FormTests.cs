@@ -100,7 +100,7 @@ namespace AGATe.Tests
         }
     }
 
-    public class JobTests : StudyForms
+    public class FormTests : StudyForms
     {
         [Fact]
         public void MainWindowStartsOpensClosesClearsAndExits()
@@ -129,7 +129,7 @@ namespace AGATe.Tests
         }
 
         [Fact]
-        public void AgreementRatesJob()
+        public void AgreementRatesAreLogged()
         {
             Load();
             ClickMenu("agreementRateToolStripMenuItem");
@@ -141,7 +141,7 @@ namespace AGATe.Tests
         }
 
         [Fact]
-        public void DisagreementRatesJob()
+        public void DisagreementRatesAreLogged()
         {
             Load();
             ClickMenu("disagreementRateToolStripMenuItem");
@@ -150,7 +150,7 @@ namespace AGATe.Tests
         }
 
         [Fact]
-        public void CoagreementJob()
+        public void CoagreementRatesAreLogged()
         {
             CoagreementForm dialog = Dialog<CoagreementForm>(0, 1, 2);
             Get<CheckBox>(dialog, "cbOutputARValues").Checked = true;
@@ -162,7 +162,7 @@ namespace AGATe.Tests
         }
 
         [Fact]
-        public void AgainstZeroJob()
+        public void AgainstZeroTestIsLogged()
         {
             ZeroForm dialog = Dialog<ZeroForm>(0, 2);
             Click(dialog, "btnOK");
@@ -174,7 +174,7 @@ namespace AGATe.Tests
         }
 
         [Fact]
-        public void TwoRelatedReferentsJob()
+        public void TwoRelatedReferentsTestIsLogged()
         {
             _2RelatedSamplesForm dialog = ZoomPanAndPanSelectPairs();
             Click(dialog, "btnOK");
@@ -183,7 +183,7 @@ namespace AGATe.Tests
         }
 
         [Fact]
-        public void KRelatedReferentsJob()
+        public void KRelatedReferentsTestIsLogged()
         {
             KRelatedSamplesForm dialog = Dialog<KRelatedSamplesForm>(0, 1, 2);
             Click(dialog, "btnOK");
@@ -193,7 +193,7 @@ namespace AGATe.Tests
         }
 
         [Fact]
-        public void KIndependentGroupsJob()
+        public void KIndependentGroupsTestIsLogged()
         {
             GIndependentSamplesForm dialog = Dialog<GIndependentSamplesForm>(0, 4, 5);
             Click(dialog, "btnOK");

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace AGATe.Tests
 {
-    public class RuleTests : StudyForms
+    public class EdgeCaseTests : StudyForms
     {
         [Fact]
         public void ReferentWithOneProposalGivesNaN()
